@@ -90,7 +90,7 @@ namespace GameStateManagement
 
             // With blending off the texture is drawn opaque over what is beneath, so fading has to
             // come from darkening the color.
-            spriteBatch.Begin(SpriteBlendMode.None);
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.Opaque);
 
             spriteBatch.Draw(backgroundTexture, fullscreen,
                              new Color(fade, fade, fade));

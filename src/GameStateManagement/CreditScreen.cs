@@ -84,8 +84,7 @@ namespace GameStateManagement
                 gamePadState.Buttons.B == ButtonState.Pressed)
             {
 
-                ScreenManager.AddScreen(new BackgroundScreen(), null);
-                LoadingScreen.Load(ScreenManager, false, null, new MainMenuScreen());
+                LoadingScreen.Load(ScreenManager, false, null, new BackgroundScreen(), new MainMenuScreen());
             }
         }
         public override void Draw(GameTime gameTime)

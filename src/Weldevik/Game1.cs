@@ -64,12 +64,12 @@ namespace Weldevik
 
 
             // Enable additive blending.
-            graphics.GraphicsDevice.RenderState.AlphaBlendEnable = true;
+            BlendState additive = new BlendState();
             // One + One with Add sums source and destination colours, so overlapping sprites
             // brighten.
-            graphics.GraphicsDevice.RenderState.SourceBlend = Blend.One;
-            graphics.GraphicsDevice.RenderState.DestinationBlend = Blend.One;
-            graphics.GraphicsDevice.RenderState.BlendFunction = BlendFunction.Add;
+            additive.ColorSourceBlend = additive.AlphaSourceBlend = Blend.One;
+            additive.ColorDestinationBlend = additive.AlphaDestinationBlend = Blend.One;
+            additive.ColorBlendFunction = BlendFunction.Add; graphics.GraphicsDevice.BlendState = additive;
 
             graphics.ApplyChanges();
 

@@ -249,7 +249,7 @@ namespace snout
         {
             // Draws the tiles once to an off-screen target; the resulting texture is then cut into
             // one piece image per cell.
-            screenManager.GraphicsDevice.SetRenderTarget(0, renderTarget);
+            screenManager.GraphicsDevice.SetRenderTarget(renderTarget);
             screenManager.GraphicsDevice.Clear(new Color(0, 0, 0, 0));
 
             spriteBatch.Begin();
@@ -258,10 +258,10 @@ namespace snout
 
             spriteBatch.End();
 
-            // The back buffer must be bound again before GetTexture reads the render target.
-            screenManager.GraphicsDevice.SetRenderTarget(0, null);
+            // The back buffer must be bound again before the render target is read as a texture.
+            screenManager.GraphicsDevice.SetRenderTarget(null);
 
-            boardMap = renderTarget.GetTexture();
+            boardMap = renderTarget;
         }
 
         /// <summary>

@@ -1,0 +1,16 @@
+namespace Weldevik
+{
+    static class Program
+    {
+        /// <summary>
+        /// The main entry point for the game.
+        /// </summary>
+        static void Main(string[] args)
+        {
+            using (Game1 game = new Game1())
+            {
+                game.Run();
+            }
+        }
+    }
+}
