@@ -84,5 +84,72 @@ namespace Weldevik.Tests
             game.Input(pad: Pad(rightStick: new Vector2(0, 0.5f)), frames: 0);
             Assert.Equal(0.5f, TestGame.Get<SoundEffectInstance>(Sounds.Instance, "menuLoopInstance").Pitch);
         }
+        [Fact]
+        public void HintShowsTheSolvedBoardCountsACheatTurnsWithTheTriggersAndHidesAgain()
+        {
+            TestGame game = NewGame();
+            int moves = board.numMoves;
+            game.Pad(Buttons.Y);
+            Assert.True(board.cheatShow);
+            Assert.Equal(1, board.numCheats);
+            Assert.Equal(SoundState.Playing, TestGame.Get<SoundEffectInstance>(Sounds.Instance, "cheatSndInstance").State);
+
+            game.Input(pad: Pad(rightTrigger: 1));
+            Assert.Equal(1f, TestGame.Get<float>(board, "cheatRotation"));
+            game.Pad(Buttons.A);
+            game.Pad(Buttons.DPadRight);
+            Assert.Equal((moves, -1, 0), (board.numMoves, TestGame.Get<int>(board, "selectedPiece"), board.xPos));
+
+            game.Pad(Buttons.Y);
+            Assert.False(board.cheatShow);
+            Assert.Equal(1, board.numCheats);
+        }
+
+        [Fact]
+        public void WinStopsTheClockShowsTheCheerAndBReturnsToTheMenu()
+        {
+            TestGame game = NewGame();
+            Solve();
+            game.Frames(1);
+            Assert.True(board.isWinner);
+            float playTime = board.playTime;
+            game.Frames(10);
+            Assert.Equal(playTime, board.playTime);
+            // The game's own VideoPlayer, the stand-in that shares MonoGame's name.
+            dynamic video = TestGame.Get<object>(game.Focused, "videoPlayer");
+            Assert.Equal(MediaState.Playing, (MediaState)video.State);
+            Assert.Equal(new Point(640, 480), new Point(video.GetTexture().Width, video.GetTexture().Height));
+
+            game.Pad(Buttons.B);
+            Assert.Equal(MediaState.Stopped, MediaPlayer.State);
+            Assert.Equal(SoundState.Playing, TestGame.Get<SoundEffectInstance>(Sounds.Instance, "menuLoopInstance").State);
+            Assert.Equal(new List<Type> { typeof(BackgroundScreen), typeof(MainMenuScreen) }, game.ScreenTypes());
+        }
+
+        [Fact]
+        public void PauseOpensOverTheGameResumeIgnoresTheHeldAAndQuitAsksThenGoesToTheMenu()
+        {
+            TestGame game = NewGame();
+            game.Input(Keys.Escape);
+            Assert.Equal(new List<Type> { typeof(GameplayScreen), typeof(PauseMenuScreen) }, game.ScreenTypes());
+            Assert.Equal(new List<string> { "Resume Game", "Save Game", "Load Game", "Quit Game" }, TestGame.EntryTexts(game.Focused));
+
+            game.Input(pad: Pad(buttons: Buttons.A), frames: 0);
+            Assert.True(board.reenterScreen);
+            InputState held = new InputState();
+            held.CurrentGamePadStates[0] = Pad(buttons: Buttons.A);
+            game.Screens.GetScreens()[0].HandleInput(held);
+            Assert.Equal(-1, TestGame.Get<int>(board, "selectedPiece"));
+            game.Frames(6);
+            Assert.IsType<GameplayScreen>(game.Focused);
+            Assert.False(board.reenterScreen);
+
+            game.Pad(Buttons.Start);
+            game.Choose("Quit Game");
+            Assert.IsType<MessageBoxScreen>(game.Focused);
+            game.Input(Keys.Enter);
+            Assert.Equal(MediaState.Stopped, MediaPlayer.State);
+            Assert.Equal(new List<Type> { typeof(BackgroundScreen), typeof(MainMenuScreen) }, game.ScreenTypes());
+        }
     }
 }
