@@ -350,7 +350,7 @@ namespace GameStateManagement
             try
             {   String difficulty = "Easy";
                 if (Board.Instance.boardWidth == 6) difficulty = "Medium";
-                else if (Board.Instance.boardWidth == 8) difficulty = "Hard";
+                else if (Board.Instance.boardWidth == 7) difficulty = "Hard";
 
               if (slot.Equals("A"))
                 {

@@ -15,7 +15,7 @@ namespace Weldevik.Tests
     {
         static Board board = Board.Instance;
 
-        static GamePadState Pad(Vector2 leftStick = default, float leftTrigger = 0, float rightTrigger = 0, Vector2 rightStick = default, params Buttons[] buttons)
+        internal static GamePadState Pad(Vector2 leftStick = default, float leftTrigger = 0, float rightTrigger = 0, Vector2 rightStick = default, params Buttons[] buttons)
         {
             return new GamePadState(leftStick, rightStick, leftTrigger, rightTrigger, buttons);
         }
