@@ -2,6 +2,7 @@
 using System;
 
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
 
 using snout;
 #endregion
@@ -182,6 +183,24 @@ namespace GameStateManagement
         public virtual void HandleInput(InputState input) { }
 
         public virtual void Draw(GameTime gameTime) { }
+
+        /// <summary>
+        /// Draws one line of text in the middle of the screen, faded with the transition.
+        /// </summary>
+        protected void DrawCentered(string text)
+        {
+            SpriteBatch spriteBatch = ScreenManager.SpriteBatch;
+            SpriteFont font = ScreenManager.Font;
+
+            Viewport viewport = ScreenManager.GraphicsDevice.Viewport;
+            Vector2 position = (new Vector2(viewport.Width, viewport.Height) - font.MeasureString(text)) / 2;
+
+            Color color = new Color(Color.White.R, Color.White.G, Color.White.B, TransitionAlpha);
+
+            spriteBatch.Begin();
+            spriteBatch.DrawString(font, text, position, color);
+            spriteBatch.End();
+        }
 
         #endregion
 

@@ -3,7 +3,6 @@ using System;
 using System.Linq;
 
 using Microsoft.Xna.Framework;
-using Microsoft.Xna.Framework.Graphics;
 #endregion
 
 namespace GameStateManagement
@@ -83,21 +82,7 @@ namespace GameStateManagement
             }
 
             if (loadingIsSlow)
-            {
-                SpriteBatch spriteBatch = ScreenManager.SpriteBatch;
-                SpriteFont font = ScreenManager.Font;
-
-                const string message = "Loading...";
-
-                Viewport viewport = ScreenManager.GraphicsDevice.Viewport;
-                Vector2 textPosition = (new Vector2(viewport.Width, viewport.Height) - font.MeasureString(message)) / 2;
-
-                Color color = new Color(Color.White.R, Color.White.G, Color.White.B, TransitionAlpha);
-
-                spriteBatch.Begin();
-                spriteBatch.DrawString(font, message, textPosition, color);
-                spriteBatch.End();
-            }
+                DrawCentered("Loading...");
         }
 
         #endregion

@@ -2,7 +2,6 @@
 using System;
 
 using Microsoft.Xna.Framework;
-using Microsoft.Xna.Framework.Graphics;
 #endregion
 
 namespace GameStateManagement
@@ -68,20 +67,10 @@ namespace GameStateManagement
 
         public override void Draw(GameTime gameTime)
         {
-            SpriteBatch spriteBatch = ScreenManager.SpriteBatch;
-            SpriteFont font = ScreenManager.Font;
-
             // Darkens whatever is beneath the box.
             ScreenManager.FadeBackBufferToBlack(TransitionAlpha * 2 / 3);
 
-            Viewport viewport = ScreenManager.GraphicsDevice.Viewport;
-            Vector2 textPosition = (new Vector2(viewport.Width, viewport.Height) - font.MeasureString(message)) / 2;
-
-            Color color = new Color(Color.White.R, Color.White.G, Color.White.B, TransitionAlpha);
-
-            spriteBatch.Begin();
-            spriteBatch.DrawString(font, message, textPosition, color);
-            spriteBatch.End();
+            DrawCentered(message);
         }
 
         #endregion
