@@ -17,17 +17,10 @@ namespace Weldevik.Tests
             board.Initialize(4, 4, 2);
         }
 
-        void Solve()
-        {
-            Array.Sort(board.pieces, (a, b) => a.position.CompareTo(b.position));
-            foreach (Piece piece in board.pieces)
-                piece.rotation = 0;
-        }
-
         [Fact]
         public void TestBoardAcceptsTheSolvedBoardOnly()
         {
-            Solve();
+            GameplayTests.Solve();
             board.pieces[5].rotation = 1;
             Assert.False(board.testBoard());
 

@@ -34,7 +34,7 @@ namespace Weldevik.Tests
         /// <summary>
         /// Puts every piece back in its own cell, unturned.
         /// </summary>
-        static void Solve()
+        internal static void Solve()
         {
             Array.Sort(board.pieces, (a, b) => a.position.CompareTo(b.position));
             foreach (Piece piece in board.pieces)
