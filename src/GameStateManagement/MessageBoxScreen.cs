@@ -7,8 +7,7 @@ using Microsoft.Xna.Framework;
 namespace GameStateManagement
 {
     /// <summary>
-    /// A popup that asks a question: select raises Accepted, cancel raises Cancelled, and either
-    /// closes the box.
+    /// A popup that asks a question: select raises Accepted, and select or cancel closes the box.
     /// </summary>
     class MessageBoxScreen : GameScreen
     {
@@ -21,7 +20,6 @@ namespace GameStateManagement
         #region Events
 
         public event EventHandler<PlayerIndexEventArgs> Accepted;
-        public event EventHandler<PlayerIndexEventArgs> Cancelled;
 
         #endregion
 
@@ -54,9 +52,6 @@ namespace GameStateManagement
             }
             else if (input.IsMenuCancel(ControllingPlayer, out playerIndex))
             {
-                if (Cancelled != null)
-                    Cancelled(this, new PlayerIndexEventArgs(playerIndex));
-
                 ExitScreen();
             }
         }

@@ -72,6 +72,7 @@ namespace GameStateManagement
         void ConfirmQuitMessageBoxAccepted(object sender, PlayerIndexEventArgs e)
         {
             sounds.stopGameMusic();
+            sounds.stopCheatSnd();
             sounds.startMenuMusic();
 
             LoadingScreen.Load(ScreenManager, false, null, new BackgroundScreen(),

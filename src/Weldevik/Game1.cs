@@ -69,7 +69,8 @@ namespace Weldevik
             // brighten.
             additive.ColorSourceBlend = additive.AlphaSourceBlend = Blend.One;
             additive.ColorDestinationBlend = additive.AlphaDestinationBlend = Blend.One;
-            additive.ColorBlendFunction = BlendFunction.Add; graphics.GraphicsDevice.BlendState = additive;
+            additive.ColorBlendFunction = BlendFunction.Add;
+            graphics.GraphicsDevice.BlendState = additive;
 
             graphics.ApplyChanges();
 

@@ -144,11 +144,14 @@ namespace Weldevik.Tests
             Assert.IsType<GameplayScreen>(game.Focused);
             Assert.False(board.reenterScreen);
 
+            game.Pad(Buttons.Y);
+            Assert.True(board.cheatShow);
             game.Pad(Buttons.Start);
             game.Choose("Quit Game");
             Assert.IsType<MessageBoxScreen>(game.Focused);
             game.Input(Keys.Enter);
             Assert.Equal(MediaState.Stopped, MediaPlayer.State);
+            Assert.NotEqual(SoundState.Playing, TestGame.Get<SoundEffectInstance>(Sounds.Instance, "cheatSndInstance").State);
             Assert.Equal(new List<Type> { typeof(BackgroundScreen), typeof(MainMenuScreen) }, game.ScreenTypes());
         }
     }
