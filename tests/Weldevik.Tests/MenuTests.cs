@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using GameStateManagement;
-using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
@@ -41,8 +40,8 @@ namespace Weldevik.Tests
             game.Input(Keys.Up, frames: 1);
             Assert.Equal("Exit", TestGame.EntryTexts(game.Focused)[TestGame.Get<int>(game.Focused, "selectedEntry")]);
 
-            game.Input(pad: new GamePadState(Vector2.Zero, Vector2.Zero, 0, 0, Buttons.DPadDown), frames: 1);
-            game.Input(pad: new GamePadState(Vector2.Zero, Vector2.Zero, 0, 0, Buttons.A), frames: 0);
+            game.Input(pad: GameplayTests.Pad(buttons: Buttons.DPadDown), frames: 1);
+            game.Input(pad: GameplayTests.Pad(buttons: Buttons.A), frames: 0);
             Assert.Equal(SoundState.Playing, SoundOf("pickupSndInstance"));
             game.Frames(30);
             Assert.IsType<PlayMenuScreen>(game.Focused);

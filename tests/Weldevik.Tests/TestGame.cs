@@ -83,7 +83,7 @@ namespace Weldevik.Tests
 
         public void Pad(params Buttons[] buttons)
         {
-            Input(pad: new GamePadState(Vector2.Zero, Vector2.Zero, 0, 0, buttons));
+            Input(pad: GameplayTests.Pad(buttons: buttons));
         }
 
         /// <summary>
