@@ -43,7 +43,7 @@ namespace Microsoft.Xna.Framework.Media
         }
     }
 
-    public class VideoPlayer
+    public class VideoPlayer : IDisposable
     {
         Video video;
         Texture2D frame;
@@ -73,6 +73,11 @@ namespace Microsoft.Xna.Framework.Media
                 frame.SetData(Enumerable.Repeat(Color.Black, video.Width * video.Height).ToArray());
             }
             return frame;
+        }
+
+        public void Dispose()
+        {
+            frame?.Dispose();
         }
     }
 }

@@ -78,6 +78,7 @@ namespace GameStateManagement
             // Unloads everything this screen's own ContentManager loaded, leaving the game's
             // shared Content untouched.
             content.Unload();
+            spriteBatch.Dispose();
         }
 
 

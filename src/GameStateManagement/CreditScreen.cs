@@ -55,6 +55,7 @@ namespace GameStateManagement
         public override void UnloadContent()
         {
             content.Unload();
+            spriteBatch.Dispose();
         }
         public override void Update(GameTime gameTime, bool otherScreenHasFocus,
                                                        bool coveredByOtherScreen)
@@ -78,10 +79,12 @@ namespace GameStateManagement
             bool gamePadDisconnected = !gamePadState.IsConnected &&
                                        input.GamePadWasConnected[playerIndex];
 
-            // Only the controlling player's gamepad is read. The background and main menu are
-            // rebuilt here rather than this screen simply exiting.
-            if (gamePadState.Buttons.A == ButtonState.Pressed ||
-                gamePadState.Buttons.B == ButtonState.Pressed)
+            // Only the controlling player's gamepad is read, and only a new press counts, so the A
+            // that chose the credits and is still held does not leave them. The background and
+            // main menu are rebuilt here rather than this screen simply exiting.
+            PlayerIndex pressedBy;
+            if (input.IsNewButtonPress(Buttons.A, ControllingPlayer, out pressedBy) ||
+                input.IsNewButtonPress(Buttons.B, ControllingPlayer, out pressedBy))
             {
 
                 LoadingScreen.Load(ScreenManager, false, null, new BackgroundScreen(), new MainMenuScreen());

@@ -159,6 +159,9 @@ namespace GameStateManagement
         public override void UnloadContent()
         {
             content.Unload();
+            spriteBatch.Dispose();
+            renderTarget.Dispose();
+            videoPlayer.Dispose();
         }
 
 

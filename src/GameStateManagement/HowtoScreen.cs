@@ -54,6 +54,7 @@ namespace GameStateManagement
         public override void UnloadContent()
         {
             content.Unload();
+            spriteBatch.Dispose();
         }
         public override void Update(GameTime gameTime, bool otherScreenHasFocus,
                                                        bool coveredByOtherScreen)

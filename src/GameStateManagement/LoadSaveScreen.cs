@@ -85,10 +85,10 @@ namespace GameStateManagement
             MenuEntries.Add(cMenuEntry);
 
 
-            // Resets the flags that gate device use; Update calls this again whenever the menu has
-            // been emptied.
+            // Resets the flags that gate device use, so the selector is asked for anew; Update calls
+            // this again whenever the menu has been emptied, just after it requested the slot info.
             storageDeviceAssigned = false;
-            InfoLoadRequested = false;
+            requestedStorageDevice = false;
 
 
         }
@@ -117,6 +117,7 @@ namespace GameStateManagement
         public override void UnloadContent()
         {
             content.Unload();
+            spriteBatch.Dispose();
         }
 
 
@@ -250,8 +251,8 @@ namespace GameStateManagement
 
             if (IsActive)
             {
-                // The selector is asked for only once per screen instance. If the call throws, the
-                // flag stays false and the request is retried next frame.
+                // The selector is asked for once per built menu. If the call throws, the flag stays
+                // false and the request is retried next frame.
                 if (requestedStorageDevice == false)
                 {
                     try
@@ -333,11 +334,11 @@ namespace GameStateManagement
             try
             {
 
-                // Load errors are swallowed; the screen closes either way.
+                // A load error is told in a message box; the screen closes either way.
                 Board.Instance.loadBoard(ControllingPlayer.Value, slot);
 
             }
-            catch { }
+            catch { ScreenManager.AddScreen(new MessageBoxScreen("Your game could not be loaded."), ControllingPlayer); }
             this.ExitScreen();
 
 
@@ -346,6 +347,8 @@ namespace GameStateManagement
 
         void SaveGameData()
         {
+            // The slot labels as they were, put back when the save fails.
+            Saves.GameInfo shownInfo = Board.Instance.saves.gi.Copy();
 
             try
             {   String difficulty = "Easy";
@@ -371,11 +374,16 @@ namespace GameStateManagement
                     Board.Instance.saves.gi.cTime = TSToString(Board.Instance.playTime);
                 }
               // The slot's label and time are stored in the info before saveBoard is called. Any
-              // exception skips the rest, and the screen still closes.
+              // exception skips the rest: the labels go back, a message box tells of it, and the
+              // screen still closes.
               Board.Instance.saveBoard(ControllingPlayer.Value, slot);
 
             }
-                catch { }
+                catch
+                {
+                    Board.Instance.saves.gi = shownInfo;
+                    ScreenManager.AddScreen(new MessageBoxScreen("Your game could not be saved."), ControllingPlayer);
+                }
 
 
 

@@ -43,6 +43,11 @@ namespace snout
             public string bTime = "";
             public string cDiff = "";
             public string cTime = "";
+
+            public GameInfo Copy()
+            {
+                return (GameInfo)MemberwiseClone();
+            }
         }
 
         /// <summary>

@@ -137,6 +137,13 @@ namespace Weldevik.Tests
                 game.Choose("Credits");
                 Assert.Equal(new List<Type> { typeof(CreditScreen) }, game.ScreenTypes());
 
+                // A button still held from the frame before is not a new press.
+                InputState held = new InputState();
+                held.CurrentGamePadStates[0] = held.LastGamePadStates[0] = GameplayTests.Pad(buttons: button);
+                game.Focused.HandleInput(held);
+                game.Frames(30);
+                Assert.Equal(new List<Type> { typeof(CreditScreen) }, game.ScreenTypes());
+
                 game.Pad(button);
                 Assert.Equal(new List<Type> { typeof(BackgroundScreen), typeof(MainMenuScreen) }, game.ScreenTypes());
             }

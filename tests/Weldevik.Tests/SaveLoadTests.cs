@@ -20,6 +20,8 @@ namespace Weldevik.Tests
         {
             // The storage stand-in keeps its folder under $XDG_DATA_HOME.
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", home);
+            // The slot labels as a new start of the program has them.
+            board.saves.gi = new Saves.GameInfo();
         }
 
         public void Dispose()
@@ -95,6 +97,44 @@ namespace Weldevik.Tests
             fresh.loadInfo();
             fresh.doLoad(PlayerIndex.One, "B");
             Assert.Equal(("Hard", board.saves.gi.bTime, "", 7), (fresh.gi.bDiff, fresh.gi.bTime, fresh.gi.aDiff, fresh.sg.boardWidth));
+        }
+
+        [Fact]
+        public void BuyingWithTheSaveScreenOpenReadsTheSlotsAndSaves()
+        {
+            Saves earlier = new Saves();
+            earlier.device = new StorageDevice();
+            earlier.gi.bDiff = "Medium";
+            earlier.doSave(PlayerIndex.One, new Saves.SaveGameData(), "B");
+
+            TestGame game = GameplayTests.NewGame();
+            game.Input(Keys.Escape);
+            game.Choose("Save Game");
+            Guide.SimulateTrialMode = false;
+            game.Frames(2);
+            game.Choose("Game A");
+            Assert.IsType<PauseMenuScreen>(game.Focused);
+
+            Saves fresh = new Saves();
+            fresh.device = new StorageDevice();
+            fresh.loadInfo();
+            Assert.Equal(("Easy", "Medium"), (fresh.gi.aDiff, fresh.gi.bDiff));
+        }
+
+        [Fact]
+        public void AFailedSaveKeepsTheSlotLabelsAndSaysSo()
+        {
+            Guide.SimulateTrialMode = false;
+            // A folder where the slot's file would go: the file cannot be written.
+            Directory.CreateDirectory(Path.Combine(home, Game1.TITLE, "gameC.xml"));
+            TestGame game = GameplayTests.NewGame();
+            game.Input(Keys.Escape);
+            game.Choose("Save Game");
+            (string, string) shown = (board.saves.gi.cDiff, board.saves.gi.cTime);
+
+            game.Choose("Game C");
+            Assert.Equal(shown, (board.saves.gi.cDiff, board.saves.gi.cTime));
+            Assert.IsType<MessageBoxScreen>(game.Focused);
         }
     }
 }
