@@ -724,7 +724,7 @@ namespace snout
                     0, new Vector2(ICON_WIDTH / 2, ICON_HEIGHT), scale, SpriteEffects.None, 0);
 
                 spriteBatch.Draw(tProvider.Textures[TextureProvider.T_WALL], new Vector2(ax, ay2),
-                    new Rectangle(0, tProvider.Textures[TextureProvider.T_WALL].Height / 2, tProvider.Textures[TextureProvider.T_WALL].Width, tProvider.Textures[TextureProvider.T_WALL].Height), Color.White,
+                    new Rectangle(0, tProvider.Textures[TextureProvider.T_WALL].Height / 2, tProvider.Textures[TextureProvider.T_WALL].Width, tProvider.Textures[TextureProvider.T_WALL].Height / 2), Color.White,
                     0, new Vector2(ICON_WIDTH / 2, ICON_HEIGHT), scale, SpriteEffects.None, 0);
 
                 int y2 = (int)(i * iconHeight);
@@ -740,7 +740,7 @@ namespace snout
                     0, new Vector2(ICON_WIDTH, ICON_HEIGHT / 2), scale, SpriteEffects.None, 0);
 
                 spriteBatch.Draw(tProvider.Textures[TextureProvider.T_WALL], new Vector2(ax2, ay),
-                    new Rectangle(tProvider.Textures[TextureProvider.T_WALL].Width / 2, 0, tProvider.Textures[TextureProvider.T_WALL].Width, tProvider.Textures[TextureProvider.T_WALL].Height), Color.White,
+                    new Rectangle(tProvider.Textures[TextureProvider.T_WALL].Width / 2, 0, tProvider.Textures[TextureProvider.T_WALL].Width / 2, tProvider.Textures[TextureProvider.T_WALL].Height), Color.White,
                     0, new Vector2(ICON_WIDTH, ICON_HEIGHT / 2), scale, SpriteEffects.None, 0);
             }
         }

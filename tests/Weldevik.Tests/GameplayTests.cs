@@ -4,6 +4,7 @@ using System.Linq;
 using GameStateManagement;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
+using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 using snout;
@@ -56,6 +57,22 @@ namespace Weldevik.Tests
                 Assert.Equal(MediaState.Playing, MediaPlayer.State);
                 Assert.Equal(SoundState.Paused, TestGame.Get<SoundEffectInstance>(Sounds.Instance, "menuLoopInstance").State);
                 Assert.True(board.playTime > 0);
+
+                // The wall's bottom row and right column reach half a cell past the board, no further.
+                Texture2D wall = new Texture2D(game.GraphicsDevice, 128, 128);
+                wall.SetData(Enumerable.Repeat(Color.White, 128 * 128).ToArray());
+                TestGame.Get<TextureProvider>(board, "tProvider").Textures[TextureProvider.T_WALL] = wall;
+                game.GraphicsDevice.Clear(Color.Black);
+                board.spriteBatch.Begin();
+                board.drawWall(board.spriteBatch, board.pieceScale);
+                board.spriteBatch.End();
+                int width = game.GraphicsDevice.PresentationParameters.BackBufferWidth;
+                Color[] pixels = new Color[width * game.GraphicsDevice.PresentationParameters.BackBufferHeight];
+                game.GraphicsDevice.GetBackBufferData(pixels);
+                int bottom = board.boardTop + side * (int)board.iconHeight, right = board.boardLeft + side * (int)board.iconWidth, quarter = (int)board.iconWidth / 4;
+                Assert.Equal(new[] { Color.White, Color.Black, Color.White, Color.Black },
+                             new[] { pixels[(bottom - quarter) * width + board.boardLeft], pixels[(bottom + quarter) * width + board.boardLeft],
+                                     pixels[board.boardTop * width + right - quarter], pixels[board.boardTop * width + right + quarter] });
             }
         }
 
