@@ -112,10 +112,14 @@ namespace snout
                 gi = read<GameInfo>(file);
         }
 
+        /// <summary>
+        /// Writes beside the file first, so a write that fails leaves the earlier file whole.
+        /// </summary>
         private static void write<T>(string file, T data)
         {
-            using (FileStream stream = File.Create(file))
+            using (FileStream stream = File.Create(file + ".tmp"))
                 new XmlSerializer(typeof(T)).Serialize(stream, data);
+            File.Move(file + ".tmp", file, true);
         }
 
         private static T read<T>(string file)
