@@ -22,7 +22,7 @@ namespace GameStateManagement
 
         Texture2D background;
 
-        Texture2D credits;
+        Texture2D controls;
 
         Rectangle mainFrame;
 
@@ -61,7 +61,7 @@ namespace GameStateManagement
             // The doubled slash is kept inside a verbatim string, so the asset name holds two
             // separators as written.
             background = content.Load<Texture2D>(@"backgrounds//blue");
-            credits = content.Load<Texture2D>(@"backgrounds//controll");
+            controls = content.Load<Texture2D>(@"backgrounds//controll");
             
             // Both textures are stretched to the whole viewport, so the fixed label positions in
             // DrawControls assume the 1280x720 back buffer.
@@ -120,7 +120,7 @@ namespace GameStateManagement
             // The controls image is drawn after the background and at the same depth, so it lies
             // on top of it.
             spriteBatch.Draw(background, mainFrame, null, Color.White, 0.0f, new Vector2(0, 0), SpriteEffects.None, 1);
-            spriteBatch.Draw(credits, mainFrame, null, Color.White, 0.0f, new Vector2(0, 0), SpriteEffects.None, 1);
+            spriteBatch.Draw(controls, mainFrame, null, Color.White, 0.0f, new Vector2(0, 0), SpriteEffects.None, 1);
             
             
             DrawControls();

@@ -36,10 +36,8 @@ namespace GameStateManagement
             SetMenuEntryText();
 
             MenuEntry backMenuEntry = new MenuEntry("Back");
-            // The handler names are shared with the options screen, but here they open the
-            // controls and rules screens.
-            controlMenuEntry.Selected += new EventHandler<PlayerIndexEventArgs>(soundMenuEntrySelected);
-            rulesMenuEntry.Selected += new EventHandler<PlayerIndexEventArgs>(musicMenuEntrySelected);
+            controlMenuEntry.Selected += new EventHandler<PlayerIndexEventArgs>(controlMenuEntrySelected);
+            rulesMenuEntry.Selected += new EventHandler<PlayerIndexEventArgs>(rulesMenuEntrySelected);
             backMenuEntry.Selected += OnCancel;
 
             // Add entries to the menu.
@@ -68,7 +66,7 @@ namespace GameStateManagement
         /// <summary>
         /// Event handler for when the Controls menu entry is selected.
         /// </summary>
-        void soundMenuEntrySelected(object sender, PlayerIndexEventArgs e)
+        void controlMenuEntrySelected(object sender, PlayerIndexEventArgs e)
         {
             // The new screen takes this menu's controlling player; ControlScreen reads
             // ControllingPlayer.Value, so one must be set.
@@ -81,7 +79,7 @@ namespace GameStateManagement
         /// <summary>
         /// Event handler for when the Rules menu entry is selected.
         /// </summary>
-        void musicMenuEntrySelected(object sender, PlayerIndexEventArgs e)
+        void rulesMenuEntrySelected(object sender, PlayerIndexEventArgs e)
         {
             ScreenManager.AddScreen(new HowtoScreen(), ControllingPlayer);
          }

@@ -18,7 +18,7 @@ namespace GameStateManagement
     {
         public const float SCROLL_SPEED = 0.2f;
         Texture2D background;
-        Texture2D credits;
+        Texture2D rules;
         Rectangle mainFrame;
 
         SpriteBatch spriteBatch;
@@ -44,7 +44,7 @@ namespace GameStateManagement
                 content = new ContentManager(ScreenManager.Game.Services, "Content");
             spriteBatch = new SpriteBatch(ScreenManager.GraphicsDevice);
             background = content.Load<Texture2D>("backgrounds//blue");
-            credits = content.Load<Texture2D>("backgrounds//howto_01");
+            rules = content.Load<Texture2D>("backgrounds//howto_01");
             // Uses the viewport size read at load time; both textures are stretched to fill it.
             mainFrame = new Rectangle(0, 0, ScreenManager.GraphicsDevice.Viewport.Width, ScreenManager.GraphicsDevice.Viewport.Height);
             font = content.Load<SpriteFont>("menufont");
@@ -91,7 +91,7 @@ namespace GameStateManagement
             spriteBatch.Begin();
             // Drawn in white, so unlike the credits screen the background is not dimmed.
             spriteBatch.Draw(background, mainFrame, null, Color.White, 0f, new Vector2(0f, 0f), SpriteEffects.None, 1f);
-            spriteBatch.Draw(credits, mainFrame, null, Color.White, 0f, new Vector2(0f, 0f), SpriteEffects.None, 1f);
+            spriteBatch.Draw(rules, mainFrame, null, Color.White, 0f, new Vector2(0f, 0f), SpriteEffects.None, 1f);
             spriteBatch.End();
             base.Draw(gameTime);
             // Fades by the inverse of TransitionAlpha, e.g. alpha 55 gives a fade of 200.

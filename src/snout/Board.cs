@@ -401,7 +401,7 @@ namespace snout
             int xPos = pos % boardWidth;
             int yPos = pos / boardWidth;
 
-            Tile nullT = new Tile();
+            Tile outsideTile = new Tile();
             Piece p = pieces[pos];
             Tile pTile = null;
 
@@ -417,7 +417,7 @@ namespace snout
                     // outer edge matches only when compareTile accepts that default.
                     if (yPos-1 < 0)
                     {
-                        pTile = nullT;
+                        pTile = outsideTile;
                     }
                     else
                     {
@@ -434,7 +434,7 @@ namespace snout
                 {
                     if (xPos-1 < 0)
                     {
-                        pTile = nullT;
+                        pTile = outsideTile;
                     }
                     else
                     {
@@ -450,7 +450,7 @@ namespace snout
                 {
                     if (yPos+1 >= boardHeight)
                     {
-                        pTile = nullT;
+                        pTile = outsideTile;
                     }
                     else
                     {
@@ -466,7 +466,7 @@ namespace snout
                 {
                     if (xPos+1 >= boardWidth)
                     {
-                        pTile = nullT;
+                        pTile = outsideTile;
                     }
                     else
                     {
@@ -506,10 +506,10 @@ namespace snout
 
             // Tile rotation plus piece rotation gives the image's turn on screen; both halves must
             // face the same way, e.g. 1+3 and 2+2 both give 0.
-            int temp1 = (ta.rotation + rot) % 4;
-            int temp2 = (tile.rotation + prot) % 4;
+            int facing = (ta.rotation + rot) % 4;
+            int otherFacing = (tile.rotation + prot) % 4;
 
-            if (temp1 != temp2)
+            if (facing != otherFacing)
                 return false;
 
             else if (ta.top == tile.top)
