@@ -127,7 +127,7 @@ namespace snout
                     spriteBatch.Draw(spriteTexture, piece.Position, piece.SourceRectangle,
                         new Color(255, 255, 255,
                         (int)MathHelper.Clamp(piece.Alpha, 0, ALPHA_MOVE)), 
-                        (float)MathHelper.ToRadians(piece.Angle), origin,
+                        MathHelper.ToRadians(piece.Angle), origin,
                         new Vector2(piece.Scale, piece.Scale), SpriteEffects.None, 0f);
                 }
 
