@@ -86,11 +86,6 @@ namespace GameStateManagement
         {
 
             base.Update(gameTime, otherScreenHasFocus, coveredByOtherScreen);
-
-            if (IsActive)
-            {
-                double lastTime = gameTime.ElapsedGameTime.TotalSeconds;
-            }
         }
 
         public override void HandleInput(InputState input)

@@ -61,9 +61,6 @@ namespace GameStateManagement
                                                        bool coveredByOtherScreen)
         {
             base.Update(gameTime, otherScreenHasFocus, coveredByOtherScreen);
-            if (IsActive){
-                float seconds = (float)gameTime.ElapsedGameTime.TotalSeconds;                
-            }
         }
         public override void HandleInput(InputState input)
         {
@@ -92,7 +89,6 @@ namespace GameStateManagement
         }
         public override void Draw(GameTime gameTime)
         {
-            float totalSeconds = (float)gameTime.TotalGameTime.TotalSeconds;
             spriteBatch.Begin();
             // The gray tint dims the background so the credits image stands out.
             spriteBatch.Draw(background, mainFrame, null, Color.Gray, 0f, new Vector2(0f, 0f), SpriteEffects.None, 1f);

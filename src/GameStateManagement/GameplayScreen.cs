@@ -405,9 +405,6 @@ namespace GameStateManagement
                 // If we are a winner then display the video
                 if (videoPlayer.State == MediaState.Playing)
                 {
-                    // We have to get the texture from the player
-                    videoPlayer.GetTexture();
-                  
                     // Draw the video
                     spriteBatch.Draw(videoPlayer.GetTexture(),
                              new Vector2(0, -240), new Rectangle(0,0,myVideoFile.Width, myVideoFile.Height),

@@ -60,9 +60,6 @@ namespace GameStateManagement
                                                        bool coveredByOtherScreen)
         {
             base.Update(gameTime, otherScreenHasFocus, coveredByOtherScreen);
-            if (IsActive){
-                float seconds = (float)gameTime.ElapsedGameTime.TotalSeconds;                
-            }
         }
         public override void HandleInput(InputState input)
         {
@@ -87,7 +84,6 @@ namespace GameStateManagement
         }
         public override void Draw(GameTime gameTime)
         {
-            float totalSeconds = (float)gameTime.TotalGameTime.TotalSeconds;
             spriteBatch.Begin();
             // Drawn in white, so unlike the credits screen the background is not dimmed.
             spriteBatch.Draw(background, mainFrame, null, Color.White, 0f, new Vector2(0f, 0f), SpriteEffects.None, 1f);

@@ -395,8 +395,6 @@ namespace GameStateManagement
 
         public override void Draw(GameTime gameTime)
         {
-            float time = (float)gameTime.TotalGameTime.TotalSeconds;
-
             spriteBatch.Begin();
 
             spriteBatch.Draw(background, mainFrame, null, Color.Black, 0.0f, new Vector2(0, 0), SpriteEffects.None, 1);

@@ -375,9 +375,6 @@ namespace snout
 
         public void drawCheat(SpriteBatch spriteBatch)
         {
-            int width = (int)(ICON_WIDTH * boardWidth) / 2;
-            int height = (int)(ICON_HEIGHT * boardHeight) / 2;
-
             // Draws the whole board map turned about its centre by cheatCurrentRotation
             // quarter-turns.
             spriteBatch.Draw(boardMap, new Vector2(boardLeft + ((BOARD_PIXELS_WIDTH)/2)-iconWidth/2, boardTop + ((BOARD_PIXELS_WIDTH) / 2)-iconHeight/2),
@@ -529,17 +526,13 @@ namespace snout
             int tx = (xPos * 2) + 1;
             int ty = (yPos * 2) + 1;
 
-            Piece piece = pieces[pos];
-
-            int ti = tilePos;
-
-            if (ti == 0)
+            if (tilePos == 0)
                 ty -= 1;
-            else if (ti == 1)
+            else if (tilePos == 1)
                 tx -= 1;
-            else if (ti == 2)
+            else if (tilePos == 2)
                 ty += 1;
-            else if (ti == 3)
+            else if (tilePos == 3)
                 tx += 1;
 
             // Each piece keeps its own copy of an edge tile, because the same grid tile is shared
@@ -679,11 +672,8 @@ namespace snout
 
         public void drawCursor(SpriteBatch spriteBatch, int xpos, int ypos, float rotation, float scale)
         {
-            float xPos = xpos;
-            float yPos = ypos;
-
-            int bx = (int)(xPos * iconWidth);
-            int by = (int)(yPos * iconHeight);
+            int bx = (int)(xpos * iconWidth);
+            int by = (int)(ypos * iconHeight);
 
             int ax = boardLeft + bx;
             int ay = boardTop + by;
@@ -798,7 +788,6 @@ namespace snout
             // Cursor scale pulses by ±0.2 at about one beat per second.
             cursorScale = (float)(Math.Sin(globalTime*6))*0.2f;
 
-            getPos();
             drawWall(spriteBatch, pieceScale);
             
             if (cheatShow)
@@ -1019,10 +1008,7 @@ namespace snout
             if (isWinner)
                 return;
 
-            int i = xPos;
-            int j = yPos;
-
-            int pos = (j * boardWidth) + i;
+            int pos = getPos();
 
             // Rotation needs the trigger let go below the dead zone before it can fire again, so
             // one press turns by exactly one quarter.
