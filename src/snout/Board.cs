@@ -644,8 +644,8 @@ namespace snout
 
         public void drawPieceXY(SpriteBatch spriteBatch, int xpos, int ypos, bool raised)
         {
-            // Row length is fixed at 8 rather than boardWidth.
-            int pos = ypos * 8 + xpos;
+            // Row length is fixed at BOARD_WIDTH rather than boardWidth.
+            int pos = ypos * BOARD_WIDTH + xpos;
 
             Piece piece = pieces[pos];
 
@@ -679,21 +679,21 @@ namespace snout
             int ay = boardTop + by;
 
             spriteBatch.Draw(tProvider.Textures[TextureProvider.T_CURSOR], new Vector2(ax, ay), new Rectangle(0, 0, 
-                tProvider.Textures[TextureProvider.T_CURSOR].Width, tProvider.Textures[TextureProvider.T_WALL].Height), new Color(T_EMPTY, T_EMPTY,
-                T_EMPTY, 220), MathHelper.ToRadians(rotation), new Vector2(ICON_WIDTH/2, ICON_HEIGHT/2), scale + (cursorScale), SpriteEffects.None, 0);
+                tProvider.Textures[TextureProvider.T_CURSOR].Width, tProvider.Textures[TextureProvider.T_WALL].Height), new Color(255, 255,
+                255, 220), MathHelper.ToRadians(rotation), new Vector2(ICON_WIDTH/2, ICON_HEIGHT/2), scale + (cursorScale), SpriteEffects.None, 0);
         }
 
         public void drawShadow(SpriteBatch spriteBatch, int xPos, int yPos, float rotation, float scale)
         {
-            int bx = (int)(xPos * 128 * scale);
-            int by = (int)(yPos * 128 * scale);
+            int bx = (int)(xPos * ICON_WIDTH * scale);
+            int by = (int)(yPos * ICON_HEIGHT * scale);
 
             int ax = boardLeft + bx;
             int ay = boardTop + by;
 
             spriteBatch.Draw(tProvider.Textures[TextureProvider.T_WALL], new Vector2(ax, ay), 
-                new Rectangle(0, 0, tProvider.Textures[TextureProvider.T_WALL].Width, tProvider.Textures[TextureProvider.T_WALL].Height), new Color(T_EMPTY, T_EMPTY,
-                T_EMPTY, 200), MathHelper.ToRadians(rotation), new Vector2(ICON_WIDTH/2, ICON_HEIGHT/2),
+                new Rectangle(0, 0, tProvider.Textures[TextureProvider.T_WALL].Width, tProvider.Textures[TextureProvider.T_WALL].Height), new Color(255, 255,
+                255, 200), MathHelper.ToRadians(rotation), new Vector2(ICON_WIDTH/2, ICON_HEIGHT/2),
                 scale*1.8f, SpriteEffects.None, 0);
         }
 
@@ -829,7 +829,7 @@ namespace snout
                 drawCheat(spriteBatch);
 
                 spriteBatch.Draw(tProvider.Textures[TextureProvider.T_CHEAT], new Vector2(200, 400), null,
-                    new Color(T_EMPTY, T_EMPTY, T_EMPTY, 128), 0,
+                    new Color(255, 255, 255, 128), 0,
                     Vector2.Zero, 1, SpriteEffects.None, 1);
                 
                 // While the hint is shown the pieces and cursor are not drawn at all; the solved
@@ -1157,7 +1157,7 @@ namespace snout
 
         public void clearTile(Tile t)
         {
-            t.icon = 1;
+            t.icon = T_WALL;
             t.rotation = 0;
             t.flipVertical = false;
             t.flipHorizontal = false;
@@ -1177,7 +1177,7 @@ namespace snout
         {
             // Picks one of the four animal icons T_MONKEY..T_PIG (2..5); walls come only from
             // clearTile.
-            ta.icon = (rand.Next(4)) + 2;
+            ta.icon = (rand.Next(4)) + T_MONKEY;
             ta.rotation = 0;
             ta.flipVertical = false;
             ta.flipHorizontal = false;

@@ -12,7 +12,7 @@ namespace snout
         // 4 for cap
         // 5 for target
         public int rotation;
-        public int icon = 1;
+        public int icon = Board.T_WALL;
         public bool flipVertical;
         public bool flipHorizontal;
         public bool top;
