@@ -389,7 +389,7 @@ namespace GameStateManagement
             spriteBatch.Draw(tProvider.Textures[4], new Vector2(SCORE_X, SCORE_Y), 
                 new Rectangle(0, 0, tProvider.Textures[4].Width, tProvider.Textures[4].Height),
                  new Color(255, 255, 255, 
-                 MathHelper.Clamp(128, 0, 255)), MathHelper.ToRadians(0), 
+                 128), MathHelper.ToRadians(0), 
                  new Vector2(0, 0), 1f, SpriteEffects.None, 0);
 
             // all the info
@@ -409,7 +409,7 @@ namespace GameStateManagement
                     spriteBatch.Draw(videoPlayer.GetTexture(),
                              new Vector2(0, -240), new Rectangle(0,0,myVideoFile.Width, myVideoFile.Height),
                               new Color(255, 255, 255,
-                              MathHelper.Clamp(128, 0, 255)), 0f,
+                              128), 0f,
                               Vector2.Zero,2f, SpriteEffects.None, 0);
 
                 }
@@ -467,14 +467,14 @@ namespace GameStateManagement
             spriteBatch.Draw(tProvider.Textures[5], new Vector2(640, 300),
                new Rectangle(0, 0, tProvider.Textures[5].Width, tProvider.Textures[5].Height),
                 new Color(255, 255, 255,
-                MathHelper.Clamp(255, 0, 255)),
+                255),
                 MathHelper.ToRadians(rot), new Vector2(300, 50), new Vector2(1.5f + scale / 2, 1.5f + scale / 2), SpriteEffects.None, 0);
 
             // draw return
             spriteBatch.Draw(tProvider.Textures[6], new Vector2(200, 550),
             new Rectangle(0, 0, tProvider.Textures[6].Width, tProvider.Textures[6].Height),
              new Color(255, 255, 255,
-             MathHelper.Clamp(255, 0, 255)),
+             255),
              MathHelper.ToRadians(0), new Vector2(0, 0), 1f, SpriteEffects.None, 0);
         }
 
